@@ -1,0 +1,5 @@
+public enum Audio
+{
+    BINGO,
+    PRIZED_SCARAB_OPEN
+}

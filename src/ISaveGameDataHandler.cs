@@ -1,0 +1,5 @@
+public interface ISaveGameDataHandler
+{
+    string GetSaveGameData();
+    void LoadSaveGameData(int versionNumber, string data);
+}

@@ -1,0 +1,7 @@
+public class MonthlyLevelSystemSaveData
+{
+    public string EventId;
+    public int Level;
+    public int Exp;
+    public int newLevel;
+}

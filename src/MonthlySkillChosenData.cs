@@ -1,0 +1,5 @@
+public class MonthlySkillChosenData
+{
+    public string Id;
+    public int[] BingoSkillIdList;
+}

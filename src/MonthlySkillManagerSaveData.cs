@@ -1,0 +1,10 @@
+public class MonthlySkillManagerSaveData
+{
+    public string EventId;
+    public int Points;
+    public int? Seed;
+    public int Activated;
+    public int Chest;
+    public int ChestOpened;
+    public int? ChestSetIndex;
+}

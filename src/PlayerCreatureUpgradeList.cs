@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerCreatureUpgradeList : MonoBehaviour
+{
+    public ParticleSystem upgradeEffect;
+
+    public void PlayCreatureUpgradeEffects()
+    {
+        upgradeEffect.Play();
+    }
+}

@@ -1,0 +1,5 @@
+public class RewardData
+{
+    public RewardItemData.RewardType type;
+    public double amount;
+}

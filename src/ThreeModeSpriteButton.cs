@@ -1,0 +1,10 @@
+public class ThreeModeSpriteButton : SpriteButton
+{
+    public ThreeModeSprite buttonSprite;
+
+    public ThreeModeSprite.Mode ButtonMode
+    {
+        get { return buttonSprite.CurrentMode; }
+        set { buttonSprite.CurrentMode = value; }
+    }
+}

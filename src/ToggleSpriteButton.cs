@@ -1,0 +1,4 @@
+public class ToggleSpriteButton : SpriteButton
+{
+    public ToggleSprite buttonToggleSprite;
+}
