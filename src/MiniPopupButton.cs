@@ -14,8 +14,8 @@ public class MiniPopupButton : MonoBehaviour
     public void Init()
     {
         miniPopupController.Register(this);
-        GetComponent<tk2dUIItem>().OnClick -= ClickHandler;
-        GetComponent<tk2dUIItem>().OnClick += ClickHandler;
+        GetComponent<tk2dUIItem>().OnClickUIItem -= ClickHandler;
+        GetComponent<tk2dUIItem>().OnClickUIItem += ClickHandler;
     }
 
     public void Init(MiniPopupController controller)
@@ -24,7 +24,7 @@ public class MiniPopupButton : MonoBehaviour
         Init();
     }
 
-    private void ClickHandler()
+    private void ClickHandler(tk2dUIItem uiItem)
     {
         miniPopupController.ButtonClicked(this);
     }
