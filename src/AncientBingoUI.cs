@@ -325,13 +325,13 @@ public class AncientBingoUI : MonoBehaviour
     
     public void UpdateBingoUiState()
     {
-        // Only indices below the activated count are checked, and each one is switched on only if
-        // the drop set holds it.
+        // The first ActivatedSkillsCount entries of the drop set are the unlocked cells; each one
+        // the drop set holds is switched on.
         for(int i=0; i< MonoSingleton<MonthlySkillManager>.Instance.ActivatedSkillsCount; i++)
         {
             if(MonoSingleton<MonthlySkillManager>.Instance.IndexDropSet.HasIndex(i))
             {
-                bingoItemUiDict[i].SwitchBingoUi(BingoItemUI.BingoState.ACTIVE);
+                bingoItemUiDict[MonoSingleton<MonthlySkillManager>.Instance.IndexDropSet[i]].SwitchBingoUi(BingoItemUI.BingoState.ACTIVE);
             }
         }        
     }
