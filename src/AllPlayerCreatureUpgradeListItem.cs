@@ -70,8 +70,7 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
 
     /// <summary>
     /// Redraws at most once per frame no matter how many gold or stat events arrived. Creature
-    /// stats are redrawn only when the average flag is set, because isCreatureStatInfoRequireUpdate
-    /// is never read.
+    /// stats and average stats are each redrawn when their own flag is set.
     /// </summary>
     void LateUpdate()
     {
@@ -79,9 +78,12 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
         {
             UpdateButtons();
         }
-        if (isAverageStatInfoRequireUpdate)
+        if (isCreatureStatInfoRequireUpdate)
         {
             UpdateCreatureStatInfo();
+        }
+        if (isAverageStatInfoRequireUpdate)
+        {
             UpdateAverageStatInfo();
         }
     }
