@@ -32,7 +32,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e));
             }
             List<string> next = Snapshot(null);
             foreach (string changed in next.Except(state))
@@ -69,7 +69,7 @@ public static class Program
                 }
                 break;
             case "call":
-                Call(Find(path), words[2], words.Skip(3).ToArray());
+                Call(Targets(path), words[2], words.Skip(3).ToArray());
                 break;
             case "print":
                 Snapshot(path == null ? null : Find(path)).ForEach(Console.WriteLine);
@@ -92,11 +92,20 @@ public static class Program
         }
     }
 
-    // Calls a public method of a component of the object; a creature parameter takes the index of
-    // a creature slot.
-    static void Call(GameObject target, string method, string[] args)
+    // The components of the object at the path, or the Instance of the game's class of that name
+    // (PlayerSystem, CloudSaveManager...).
+    static object[] Targets(string path)
     {
-        foreach (Component component in target.GetComponents<Component>())
+        Type type = typeof(GameManager).Assembly.GetType(path ?? "");
+        PropertyInfo instance = type == null ? null : type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+        return instance != null ? new[] { instance.GetValue(null) } : Find(path).GetComponents<Component>();
+    }
+
+    // Calls a public method of one of the targets; a creature parameter takes the index of a
+    // creature slot.
+    static void Call(object[] targets, string method, string[] args)
+    {
+        foreach (object component in targets)
         {
             MethodInfo m = component.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
             if (m != null)
@@ -113,7 +122,7 @@ public static class Program
                 return;
             }
         }
-        throw new ArgumentException("no method " + method + " at " + target.name);
+        throw new ArgumentException("no method " + method);
     }
 
     static tk2dUIItem Item(string path)

@@ -50,9 +50,9 @@ public class PlayerSystem : ISaveGameDataHandler
         SaveGameSystem.Instance.RegisterSaveGameData("Player", this);
     }
 
-    public void AddGold(BigNumber amount)
+    public void AddGold(double amount)
     {
-        Gold += amount;
+        Gold += new BigNumber(amount);
     }
 
     public void AddGems(double amount)

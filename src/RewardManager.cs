@@ -12,7 +12,7 @@ public class RewardManager : MonoSingleton<RewardManager>
                 PlayerSystem.Instance.AddGems(reward.amount);
                 break;
             case RewardItemData.RewardType.GoldByMonster:
-                PlayerSystem.Instance.AddGold(new BigNumber(reward.amount));
+                PlayerSystem.Instance.AddGold(reward.amount);
                 break;
             case RewardItemData.RewardType.Relic:
                 PlayerSystem.Instance.AddRelics(reward.amount);

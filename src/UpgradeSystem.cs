@@ -14,7 +14,7 @@ public static class UpgradeSystem
             {
                 break;
             }
-            PlayerSystem.Instance.AddGold(BigNumber.ZERO - cost);
+            PlayerSystem.Instance.AddGold(-cost.Value);
             PlayerSystem.Instance.AddDisplayedGold(-cost.Value);
             foreach (CreatureSlot slot in slots)
             {

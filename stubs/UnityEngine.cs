@@ -9,8 +9,15 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
         internal bool destroyed;
+
+        // A component's name is its GameObject's name.
+        public string name
+        {
+            get { return this is Component ? ((Component)this).gameObject.name : objectName; }
+            set { objectName = value; }
+        }
 
         // As in Unity, a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
