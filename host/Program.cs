@@ -161,6 +161,10 @@ public static class Program
         {
             Describe(root, root.parent == null ? root.gameObject.name : PathOf(root), lines);
         }
+        if (from == null && UniPasteBoard.GetClipBoardString().Length > 0)
+        {
+            lines.Add("Clipboard text=\"" + UniPasteBoard.GetClipBoardString() + "\"");
+        }
         return lines;
     }
 
