@@ -42,11 +42,6 @@ public static class GameServer
         return File.Exists(AccountsPath) ? JsonConvert.DeserializeObject<List<ServerAccount>>(File.ReadAllText(AccountsPath)) : new List<ServerAccount>();
     }
 
-    public static ServerAccount GetAccount(string userId)
-    {
-        return IsReachable ? ReadAccounts().FirstOrDefault(a => a.userId == userId) : null;
-    }
-
     // The account that holds this game-service or Facebook id, or null.
     public static ServerAccount FindAccount(string gameServiceId, string facebookId)
     {

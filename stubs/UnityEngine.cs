@@ -68,24 +68,15 @@ namespace UnityEngine
             }
         }
 
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject go)
         {
-            var go = obj as GameObject;
-            if (go != null)
+            go.SetActive(false);
+            go.transform.SetParent(null);
+            foreach (var child in go.Descendants().ToList())
             {
-                go.SetActive(false);
-                go.transform.SetParent(null);
-                foreach (var child in go.Descendants().ToList())
-                {
-                    GameObject.all.Remove(child);
-                    child.destroyed = true;
-                    child.components.ForEach(c => c.destroyed = true);
-                }
-            }
-            else if (obj is Component)
-            {
-                ((Component)obj).gameObject.components.Remove((Component)obj);
-                obj.destroyed = true;
+                GameObject.all.Remove(child);
+                child.destroyed = true;
+                child.components.ForEach(c => c.destroyed = true);
             }
         }
 
@@ -93,16 +84,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : class
         {
             return GameObject.all.SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-        }
-
-        public override bool Equals(object other)
-        {
-            return ReferenceEquals(this, other);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
         }
     }
 
@@ -139,23 +120,23 @@ namespace UnityEngine
             bool parentActive = transform.parent == null || transform.parent.gameObject.activeInHierarchy;
             if (!value && parentActive)
             {
-                Broadcast(b => b.enabled, "OnDisable");
+                Broadcast("OnDisable");
             }
             activeSelf = value;
             if (value && parentActive)
             {
-                Broadcast(b => b.enabled, "Awake", "OnEnable");
+                Broadcast("Awake", "OnEnable");
             }
         }
 
         // Runs the lifecycle methods on the behaviours of this object and its active children.
-        internal void Broadcast(Func<MonoBehaviour, bool> filter, params string[] methods)
+        internal void Broadcast(params string[] methods)
         {
             foreach (var go in ActiveDescendants().ToList())
             {
                 foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
                 {
-                    b.Run(methods, filter(b));
+                    b.Run(methods);
                 }
             }
         }
@@ -219,7 +200,7 @@ namespace UnityEngine
             var b = c as MonoBehaviour;
             if (b != null && activeInHierarchy)
             {
-                b.Run(new[] { "Awake", "OnEnable" }, true);
+                b.Run("Awake", "OnEnable");
             }
             return c;
         }
@@ -274,23 +255,16 @@ namespace UnityEngine
         bool awoken;
         internal bool started;
 
-        internal void Run(string[] methods, bool enabledNow)
+        // Awake runs once in a behaviour's life; the other methods only while it is enabled.
+        internal void Run(params string[] methods)
         {
             foreach (string method in methods)
             {
-                if (method == "Awake")
+                if (method == "Awake" ? !awoken : enabled)
                 {
-                    if (awoken)
-                    {
-                        continue;
-                    }
                     awoken = true;
+                    Call(method);
                 }
-                else if (!enabledNow)
-                {
-                    continue;
-                }
-                Call(method);
             }
         }
 
@@ -375,7 +349,7 @@ namespace UnityEngine
             }
             if (wasActive != gameObject.activeInHierarchy)
             {
-                gameObject.Broadcast(b => b.enabled, wasActive ? new[] { "OnDisable" } : new[] { "Awake", "OnEnable" });
+                gameObject.Broadcast(wasActive ? new[] { "OnDisable" } : new[] { "Awake", "OnEnable" });
             }
         }
     }
