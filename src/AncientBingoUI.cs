@@ -277,10 +277,10 @@ public class AncientBingoUI : MonoBehaviour
         //generate and position
         for(int i=0; i<rows; i++)
         {
-            // Swapping the two variants on every odd row gives a checkerboard. This changes the
-            // serialized array itself, so its order after generation depends on how many rows were
-            // built.
-            if(i%2 == 1)
+            // Swapping the two variants before every row after the first gives a checkerboard. This
+            // changes the serialized array itself, so its order after generation depends on how many
+            // rows were built.
+            if(i > 0)
             {
                 tk2dSpriteData temp = backgroundVariants[0];
                 backgroundVariants[0] = backgroundVariants[1];
