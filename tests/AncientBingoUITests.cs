@@ -21,6 +21,8 @@ public class AncientBingoUITests
         Game.Start();
         Game.Do("call Game/MonthlyLevelManager AddExp 100", "call Game/MonthlyLevelManager AddExp 200", "call Game/MonthlyLevelManager AddExp 300", "click UI/ScarabButton");
         Assert.True(Game.Shown(Bingo + "Board/BingoItem#99/Icon"));
+        Assert.Equal(new[] { -450f, 450f, -350f, 350f }, new[] { 0, 11 }.SelectMany(i => new[] { Game.Get<BingoItemUI>(Bingo + "Board/BingoItem#" + i).transform.localPosition.x, Game.Get<BingoItemUI>(Bingo + "Board/BingoItem#" + i).transform.localPosition.y }));
+        Assert.Equal(new[] { "cell_light", "cell_dark", "cell_dark", "cell_light", "cell_light" }, new[] { 0, 1, 10, 11, 20 }.Select(i => Game.Get<tk2dSprite>(Bingo + "Board/BingoItem#" + i + "/Background").CurrentSprite.name));
         Assert.Equal("3", Game.Text(Bingo + "BingoButton/Alert/Text"));
         Game.Do("click " + Bingo + "BingoButton", "click " + Bingo + "BingoButton", "click " + Bingo + "BingoButton");
 
