@@ -32,7 +32,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e));
+                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
             }
             List<string> next = Snapshot(null);
             foreach (string changed in next.Except(state))
