@@ -132,7 +132,7 @@ namespace UnityEngine
         // Runs the lifecycle methods on the behaviours of this object and its active children.
         internal void Broadcast(params string[] methods)
         {
-            foreach (var go in ActiveDescendants().ToList())
+            foreach (var go in Descendants(true).ToList())
             {
                 foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
                 {
@@ -141,28 +141,18 @@ namespace UnityEngine
             }
         }
 
-        internal IEnumerable<GameObject> Descendants()
+        // This object and those below it; with activeOnly, the inactive ones and all below them are
+        // left out.
+        internal IEnumerable<GameObject> Descendants(bool activeOnly = false)
         {
-            yield return this;
-            foreach (var child in transform.children.ToList())
-            {
-                foreach (var go in child.gameObject.Descendants())
-                {
-                    yield return go;
-                }
-            }
-        }
-
-        internal IEnumerable<GameObject> ActiveDescendants()
-        {
-            if (!activeSelf)
+            if (activeOnly && !activeSelf)
             {
                 yield break;
             }
             yield return this;
             foreach (var child in transform.children.ToList())
             {
-                foreach (var go in child.gameObject.ActiveDescendants())
+                foreach (var go in child.gameObject.Descendants(activeOnly))
                 {
                     yield return go;
                 }
@@ -286,8 +276,8 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             Time.time += deltaTime;
-            Func<List<MonoBehaviour>> active = () => GameObject.all.Where(r => r.transform.parent == null).ToList()
-                .SelectMany(r => r.ActiveDescendants()).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+            Func<List<MonoBehaviour>> active = () => GameObject.GetRootGameObjects()
+                .SelectMany(r => r.Descendants(true)).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
             foreach (var b in active().Where(b => !b.started))
             {
                 b.started = true;
@@ -305,7 +295,7 @@ namespace UnityEngine
 
         public static void DestroyScene()
         {
-            GameObject.all.Where(r => r.transform.parent == null).ToList().ForEach(Destroy);
+            GameObject.GetRootGameObjects().ToList().ForEach(Destroy);
         }
     }
 
