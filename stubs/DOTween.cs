@@ -1,6 +1,9 @@
-// Stand-in for DOTween: with no renderer a tween jumps to its end value at once, and a sequence
-// runs its steps in order at once.
+// Stand-in for DOTween: with no renderer a tween jumps to its end value at once. A sequence runs
+// its steps in order on the next frame, from the Update of a [DOTween] object as DOTween's own
+// does, so every handler of a click runs first; an interval takes no time, and a sequence built
+// by a step runs in the same frame.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -11,6 +14,8 @@ namespace DG.Tweening
 
     public class Sequence : Tween
     {
+        internal readonly List<Action> steps = new List<Action>();
+
         public Sequence AppendInterval(float interval)
         {
             return this;
@@ -18,7 +23,7 @@ namespace DG.Tweening
 
         public Sequence AppendCallback(Action callback)
         {
-            callback();
+            steps.Add(callback);
             return this;
         }
 
@@ -37,7 +42,37 @@ namespace DG.Tweening
     {
         public static Sequence Sequence()
         {
-            return new Sequence();
+            var sequence = new Sequence();
+            DOTweenComponent.Pending.Add(sequence);
+            return sequence;
+        }
+    }
+
+    public class DOTweenComponent : MonoBehaviour
+    {
+        static DOTweenComponent instance;
+        List<Sequence> pending = new List<Sequence>();
+
+        internal static List<Sequence> Pending
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new GameObject("[DOTween]").AddComponent<DOTweenComponent>();
+                }
+                return instance.pending;
+            }
+        }
+
+        void Update()
+        {
+            while (pending.Count > 0)
+            {
+                List<Sequence> due = pending;
+                pending = new List<Sequence>();
+                due.ForEach(sequence => sequence.steps.ForEach(step => step()));
+            }
         }
     }
 

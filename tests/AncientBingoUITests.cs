@@ -47,6 +47,9 @@ public class AncientBingoUITests
         Assert.Equal(0, (int)Game.Skills.ChestsAvailable);
         Assert.False(Game.Shown(Bingo + "Lootbox/Alert"));
         Assert.True(Game.Get<SpriteButton>(Bingo + "Lootbox/Button").IsEnabled);
+        Assert.False(Game.Shown(Bingo + "Lootbox/Button/Popup"));
+        Game.Do("click " + Bingo + "Lootbox/Button");
+        Assert.True(Game.Shown(Bingo + "Lootbox/Button/Popup"));
     }
 
     [Fact]
