@@ -1,13 +1,16 @@
 using Facebook.Unity;
-using Newtonsoft.Json;
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The player's account on the game server, signed in with the device game service or Facebook.
-/// The account signed in is kept in the save.
+/// The signed-in account's user id is kept in PlayerPrefs, which clearing the save before an
+/// account switch's restart does not reach, and the account is read back from the server.
 /// </summary>
-public class CloudSaveManager : ISaveGameDataHandler
+public class CloudSaveManager
 {
+    private const string USER_ID_KEY = "CloudUserId";
+
     public enum CloudResult
     {
         SUCCESS,
@@ -24,7 +27,14 @@ public class CloudSaveManager : ISaveGameDataHandler
 
     private CloudSaveManager()
     {
-        SaveGameSystem.Instance.RegisterSaveGameData("Cloud", this);
+        string userId = PlayerPrefs.GetString(USER_ID_KEY);
+        account = userId != string.Empty ? GameServer.GetAccount(userId) : null;
+    }
+
+    private void SetAccount(ServerAccount value)
+    {
+        account = value;
+        PlayerPrefs.SetString(USER_ID_KEY, value != null ? value.userId : string.Empty);
     }
 
     public bool IsCloudSaveEnabled { get; set; }
@@ -65,7 +75,7 @@ public class CloudSaveManager : ISaveGameDataHandler
             callback(CloudResult.NO_INTERNET);
             return;
         }
-        account = null;
+        SetAccount(null);
         callback(CloudResult.SUCCESS);
     }
 
@@ -83,12 +93,12 @@ public class CloudSaveManager : ISaveGameDataHandler
         {
             return CloudResult.FAILED;
         }
-        account = GameServer.FindAccount(gameServiceId, facebookId);
+        SetAccount(GameServer.FindAccount(gameServiceId, facebookId));
         if (account != null)
         {
             return CloudResult.REQUIRE_RESTART;
         }
-        account = GameServer.CreateAccount(gameServiceId, facebookId);
+        SetAccount(GameServer.CreateAccount(gameServiceId, facebookId));
         return CloudResult.SUCCESS;
     }
 
@@ -111,15 +121,5 @@ public class CloudSaveManager : ISaveGameDataHandler
         account.facebookId = facebookId ?? account.facebookId;
         GameServer.UpdateAccount(account);
         return CloudResult.SUCCESS;
-    }
-
-    public string GetSaveGameData()
-    {
-        return JsonConvert.SerializeObject(account);
-    }
-
-    public void LoadSaveGameData(int versionNumber, string data)
-    {
-        account = JsonConvert.DeserializeObject<ServerAccount>(data);
     }
 }

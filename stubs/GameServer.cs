@@ -48,6 +48,11 @@ public static class GameServer
         return IsReachable ? ReadAccounts().FirstOrDefault(a => (gameServiceId != null && a.gameServiceId == gameServiceId) || (facebookId != null && a.facebookId == facebookId)) : null;
     }
 
+    public static ServerAccount GetAccount(string userId)
+    {
+        return IsReachable ? ReadAccounts().FirstOrDefault(a => a.userId == userId) : null;
+    }
+
     public static ServerAccount CreateAccount(string gameServiceId, string facebookId)
     {
         if (!IsReachable)

@@ -55,9 +55,8 @@ public class SettingsPopUpTests
     public void AFacebookAccountHeldElsewhereIsRefusedWhileTheDeviceIsSignedInElseSwitchedTo()
     {
         string folder = ShowWithFirstAccount();
-        MonoBehaviour.BroadcastAll("OnApplicationQuit");
-        File.Delete(Path.Combine(folder, "save.json"));
-        Game.Start(folder);
+        CloudSaveManager.Instance.Logout(result => { });
+        Game.Restart(folder);
         Game.Do("call UI/PopUps/Settings ShowPopUp", "device-account g2", "click " + Settings + "GameServiceButton", "facebook-account fb1", "click " + Settings + "FacebookButton");
         Assert.True(Game.Shown("UI/PopUps/LOGIN_EXIST_ERROR"));
         Assert.False(Game.Shown("UI/PopUps/RESTART"));
@@ -74,9 +73,9 @@ public class SettingsPopUpTests
     }
 
     [Fact]
-    public void AnotherDeviceAccountSwitchesAccounts()
+    public void AnotherDeviceAccountSwitchesAccountsKeptAfterTheRestart()
     {
-        ShowWithFirstAccount();
+        string folder = ShowWithFirstAccount();
         string first = CloudSaveManager.Instance.UserId;
         MonoSingleton<GameManager>.Instance.SaveGame(true);
         Game.Do("device-account g3", "call UI/PopUps/Settings ShowPopUp", "click " + Settings + "GameServiceButton");
@@ -85,6 +84,12 @@ public class SettingsPopUpTests
         Assert.False(SaveGameSystem.Instance.IsSaveEnabled);
         Assert.NotEqual(first, CloudSaveManager.Instance.UserId);
         Assert.Equal("g3", CloudSaveManager.Instance.UserGameServiceId);
+
+        string second = CloudSaveManager.Instance.UserId;
+        Game.Restart(folder);
+        Game.Do("device-account g3", "call UI/PopUps/Settings ShowPopUp");
+        Assert.Equal("User ID: " + second, Game.Text(Settings + "UserId"));
+        Assert.Equal("Logged in", Game.Text(Settings + "GameServiceButton/Text"));
     }
 
     [Fact]
