@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Totals of every stat the game's systems add, by type.
+/// Totals of every stat the game's systems add, by type. A change has the creature stats
+/// recalculated, since creature damage and the queen bonus read them.
 /// </summary>
 public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
 {
@@ -10,11 +11,13 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
     public void AddStat(Stat stat)
     {
         totals[stat.type] = GetStat(stat.type) + stat.amount;
+        PlayerCreatureSystem.Instance.RecalculateStats();
     }
 
     public void RemoveStat(Stat stat)
     {
         totals[stat.type] = GetStat(stat.type) - stat.amount;
+        PlayerCreatureSystem.Instance.RecalculateStats();
     }
 
     public int GetStat(Stat.Type type)

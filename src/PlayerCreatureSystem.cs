@@ -6,10 +6,17 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The player's creatures, from data/creatures.json: the plain ones, then the special one.
+/// The player's creatures, from data/creatures.json: the plain ones, then the special one. Their
+/// levels and the special one's selected skin are saved.
 /// </summary>
-public class PlayerCreatureSystem
+public class PlayerCreatureSystem : ISaveGameDataHandler
 {
+    private class SaveData
+    {
+        public int[] Levels;
+        public string SelectedSkin;
+    }
+
     private static PlayerCreatureSystem instance;
     public static PlayerCreatureSystem Instance { get { return instance ?? (instance = new PlayerCreatureSystem()); } }
 
@@ -22,7 +29,10 @@ public class PlayerCreatureSystem
     {
         JObject data = JObject.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "creatures.json")));
         CreatureSlots = data["creatures"].ToObject<CreatureSlot[]>().Concat(new[] { data["special"].ToObject<SpecialCreatureSlot>() }).ToArray();
+        SaveGameSystem.Instance.RegisterSaveGameData("Creatures", this);
     }
+
+    private SpecialCreatureSlot SpecialSlot { get { return CreatureSlots.OfType<SpecialCreatureSlot>().First(); } }
 
     public BigNumber AverageDamage
     {
@@ -51,5 +61,21 @@ public class PlayerCreatureSystem
         {
             OnAverageStatsRecalculated();
         }
+    }
+
+    public string GetSaveGameData()
+    {
+        return JsonConvert.SerializeObject(new SaveData { Levels = CreatureSlots.Select(slot => slot.Level).ToArray(), SelectedSkin = SpecialSlot.SelectedSkin });
+    }
+
+    public void LoadSaveGameData(int versionNumber, string data)
+    {
+        SaveData saveData = JsonConvert.DeserializeObject<SaveData>(data);
+        for (int i = 0; i < CreatureSlots.Length; i++)
+        {
+            CreatureSlots[i].Level = saveData.Levels[i];
+        }
+        SpecialSlot.SelectSkin(saveData.SelectedSkin);
+        RecalculateStats();
     }
 }

@@ -5,6 +5,7 @@ public class AllPlayerCreatureUpgradeListItemTests
 {
     const string Row = "UI/Creatures/AllUpgrade";
     const string Upgrade = Row + "/Buttons/Upgrade";
+    const string Details = "UI/PopUps/SpecialCreatureDetails";
 
     static CreatureSlot[] Slots { get { return PlayerCreatureSystem.Instance.CreatureSlots; } }
 
@@ -22,7 +23,6 @@ public class AllPlayerCreatureUpgradeListItemTests
         Game.Start();
         double gold = GoldForLevels(20);
         MonoSingleton<GlobalStatSystem>.Instance.AddStat(new Stat(Stat.Type.AllPlayerCreatureBonusFromAutoDamage, 4));
-        PlayerCreatureSystem.Instance.RecalculateStats();
         Game.Do("wait 0.1");
         Assert.Contains("^CFFD833FF1^", Game.Text(Row + "/Level"));
         Assert.Contains("4.0%", Game.Text(Row + "/QueenDamage"));
@@ -43,6 +43,34 @@ public class AllPlayerCreatureUpgradeListItemTests
         Game.Do("call " + Row + " SetActive False");
         Assert.True(Game.Shown(Upgrade + "/UnlockText"));
         Assert.False(Game.Shown(Upgrade + "/Cost"));
+    }
+
+    [Fact]
+    public void BoughtLevelsAndTheChosenSkinAreBackAfterARestart()
+    {
+        string folder = Game.Start();
+        GoldForLevels(1);
+        Game.Do("click " + Upgrade, "call " + Details + " SetCreatureSlot 3", "call " + Details + " ShowPopUp", "click " + Details + "/Skins/Skin2");
+        Game.Restart(folder);
+        Game.Do("call " + Details + " SetCreatureSlot 3", "call " + Details + " ShowPopUp");
+
+        Assert.Contains("^CFFD833FF2^", Game.Text(Row + "/Level"));
+        Assert.Equal("thumb_dragon_ice", Game.Get<tk2dSprite>(Details + "/Icon").CurrentSprite.name);
+    }
+
+    [Fact]
+    public void TheQueenBonusFollowsTheBingoCellsThatRaiseIt()
+    {
+        Game.Start();
+        Game.Skills.AddSkillPoints(40);
+        Game.Do("click UI/ScarabButton");
+        for (int i = 0; i < 40; i++)
+        {
+            Game.Do("click UI/AncientBingo/BingoButton");
+        }
+        float bonus = FormulaCalculations.GetStatAllPlayerCreatureBonusFromAutoDamage();
+        Assert.True(bonus > 0);
+        Assert.Contains(bonus.ToString("0.0") + "%", Game.Text(Row + "/QueenDamage"));
     }
 
     [Theory]
