@@ -96,14 +96,14 @@ public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager>, ISaveGame
 
     private bool CheckIfLevelUp()
     {
-        // Handles one level per call; extra exp waits for the next AddExp call, and that call
-        // applies only one more level.
-        if (currentExp >= requiredExpForNextLevel)
+        // Applies every level the exp covers; what is left counts toward the next one.
+        bool isLevelUp = false;
+        while (currentExp >= requiredExpForNextLevel)
         {
             LevelUp(1);
-            return true;
+            isLevelUp = true;
         }
-        return false;
+        return isLevelUp;
     }
 
     private void LevelUp(int i)

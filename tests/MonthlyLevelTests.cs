@@ -27,18 +27,15 @@ public class MonthlyLevelTests
     }
 
     [Fact]
-    public void OneCallGivesOneLevelAtMost()
+    public void OneCallGivesEveryLevelItCovers()
     {
         Game.Start();
-        Game.Do("call " + LevelManager + " AddExp 1000");
-        Assert.Equal(200, Game.Levels.RequiredExpForNextLevel);
-        Assert.Equal(900f, Game.Levels.CurrentExp);
-        Assert.Equal(1, Game.Skills.SkillPoints);
-
-        Game.Do("call " + LevelManager + " AddExp 0");
-        Assert.Equal(300, Game.Levels.RequiredExpForNextLevel);
-        Assert.Equal(2, Game.Skills.SkillPoints);
-        Assert.Contains(Game.Log, line => line.Contains("Collected:001"));
+        Game.Do("call " + LevelManager + " AddExp 1050");
+        Assert.Equal(500, Game.Levels.RequiredExpForNextLevel);
+        Assert.Equal(50f, Game.Levels.CurrentExp);
+        Assert.Equal(4, Game.Skills.SkillPoints);
+        Assert.Equal(4, Game.Levels.NewLevelCount);
+        Assert.Contains(Game.Log, line => line.Contains("Collected:003"));
     }
 
     [Theory]
