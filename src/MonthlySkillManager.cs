@@ -652,6 +652,7 @@ public class MonthlySkillManager : MonoSingleton<MonthlySkillManager>, ISaveGame
     {
         activatedSkillsCount = 0;
         dropSetSeed = null;
+        chestSetIndex = null;
         SkillPoints = 0;
         ChestsAvailable = 0;
         openedChestsCount = 0;

@@ -105,12 +105,21 @@ public class MonthlySkillTests
     [Fact]
     public void ChestsHandOutTheShuffledSetInTurn()
     {
-        Game.Start();
+        string folder = Game.Start();
         Unlock(100);
         var rewards = Enumerable.Range(0, 16).Select(i => Game.Skills.OpenChest()).ToArray();
         Assert.Equal(new[] { 3, 3, 2 }, new[] { RewardItemData.RewardType.Gem, RewardItemData.RewardType.GoldByMonster, RewardItemData.RewardType.Relic }.Select(t => rewards.Take(8).Count(r => r.type == t)));
         Assert.Equal(rewards.Take(8), rewards.Skip(8));
         Assert.Equal(6, (int)Game.Skills.ChestsAvailable);
+
+        var relic = new RewardItemData { type = RewardItemData.RewardType.Relic, amount = 7 };
+        Game.Skills.chestRewardDataSets = new[] { Game.Skills.chestRewardDataSets[0], new MonthlyEventChestRewardDataSet { rewardDataList = new[] { new MonthlyEventChestRewardDataSet.RewardEntry { rewardData = relic, count = 1 } } } };
+        Game.Skills.currentChestRewardDataSetIndex = 1;
+        string events = Path.Combine(folder, "server_events.json");
+        File.WriteAllText(events, File.ReadAllText(events).Replace("monthly-1", "monthly-2"));
+        Game.Do("events");
+        Unlock(100);
+        Assert.Same(relic, Game.Skills.OpenChest());
     }
 
     [Theory]
