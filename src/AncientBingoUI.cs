@@ -439,12 +439,11 @@ public class AncientBingoUI : MonoBehaviour
 
                     completedLineEffect.SetLength(lineLength);
                     
-                    // This runs once per completed line, so several lines queue several appear
-                    // sequences. The check inside only passes once the card is full.
-                    UpdateFinalBingoItem();
-                    PlayFinalBingoAppearEffect(1.5f);
-                    
                 }
+                // Once for all the lines this cell completed. The check inside only passes once the
+                // card is full.
+                UpdateFinalBingoItem();
+                PlayFinalBingoAppearEffect(1.5f);
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.BINGO);
             }
             else
