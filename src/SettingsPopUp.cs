@@ -146,7 +146,8 @@ public class SettingsPopUp : PopUp
                 else
                 {
                     // Cloud save is switched off before logout so nothing syncs from the old
-                    // account during the switch.
+                    // account during the switch; a failed logout puts it back as it was.
+                    bool wasCloudSaveEnabled = CloudSaveManager.Instance.IsCloudSaveEnabled;
                     CloudSaveManager.Instance.IsCloudSaveEnabled = false;
                     MonoSingleton<UIManager>.Instance.ShowProcessingOverlay();
                     CloudSaveManager.Instance.Logout((CloudSaveManager.CloudResult logoutResult) =>
@@ -180,11 +181,13 @@ public class SettingsPopUp : PopUp
                         }
                         else if(logoutResult == CloudSaveManager.CloudResult.NO_INTERNET)
                         {
+                            CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                             MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                             MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.INTERNET_REQUIRED);
                         }
                         else
                         {
+                            CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                             MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                             MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ERROR);
                         }
@@ -247,6 +250,7 @@ public class SettingsPopUp : PopUp
                         else
                         {
                             MonoSingleton<UIManager>.Instance.ShowProcessingOverlay();
+                            bool wasCloudSaveEnabled = CloudSaveManager.Instance.IsCloudSaveEnabled;
                             CloudSaveManager.Instance.IsCloudSaveEnabled = false;
                             CloudSaveManager.Instance.Logout((CloudSaveManager.CloudResult logoutResult) =>
                             {
@@ -275,11 +279,13 @@ public class SettingsPopUp : PopUp
                                 }
                                 else if(logoutResult == CloudSaveManager.CloudResult.NO_INTERNET)
                                 {
+                                    CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                                     MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                                     MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.INTERNET_REQUIRED);
                                 }
                                 else
                                 {
+                                    CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                                     MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                                     MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ERROR);
                                 }
@@ -462,6 +468,7 @@ public class SettingsPopUp : PopUp
         else if (linkResult == CloudSaveManager.CloudResult.ACCOUNT_ALREADY_LINKED)
         {
             MonoSingleton<UIManager>.Instance.ShowProcessingOverlay();
+            bool wasCloudSaveEnabled = CloudSaveManager.Instance.IsCloudSaveEnabled;
             CloudSaveManager.Instance.IsCloudSaveEnabled = false;
             CloudSaveManager.Instance.Logout((CloudSaveManager.CloudResult logoutResult) =>
             {
@@ -490,11 +497,13 @@ public class SettingsPopUp : PopUp
                 }
                 else if (logoutResult == CloudSaveManager.CloudResult.NO_INTERNET)
                 {
+                    CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                     MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                     MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.INTERNET_REQUIRED);
                 }
                 else
                 {
+                    CloudSaveManager.Instance.IsCloudSaveEnabled = wasCloudSaveEnabled;
                     MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
                     MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ERROR);
                 }
