@@ -44,6 +44,14 @@ public static class Game
         }
     }
 
+    // A new month as the README starts one: the MONTHLY event's id changes and the events are read again.
+    public static void NewMonth(string folder)
+    {
+        string events = Path.Combine(folder, "server_events.json");
+        File.WriteAllText(events, File.ReadAllText(events).Replace("monthly-1", "monthly-2"));
+        Do("events");
+    }
+
     public static T Get<T>(string path) where T : class
     {
         return Program.Find(path).GetComponent<T>();

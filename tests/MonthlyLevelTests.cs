@@ -59,9 +59,7 @@ public class MonthlyLevelTests
     {
         string folder = Game.Start();
         Game.Do("call " + LevelManager + " AddExp 150", "call " + LevelManager + " AddExp 50");
-        string events = Path.Combine(folder, "server_events.json");
-        File.WriteAllText(events, File.ReadAllText(events).Replace("monthly-1", "monthly-2"));
-        Game.Do("events");
+        Game.NewMonth(folder);
 
         Assert.Equal(100, Game.Levels.RequiredExpForNextLevel);
         Assert.Equal(0f, Game.Levels.CurrentExp);

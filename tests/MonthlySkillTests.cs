@@ -115,9 +115,7 @@ public class MonthlySkillTests
         var relic = new RewardItemData { type = RewardItemData.RewardType.Relic, amount = 7 };
         Game.Skills.chestRewardDataSets = new[] { Game.Skills.chestRewardDataSets[0], new MonthlyEventChestRewardDataSet { rewardDataList = new[] { new MonthlyEventChestRewardDataSet.RewardEntry { rewardData = relic, count = 1 } } } };
         Game.Skills.currentChestRewardDataSetIndex = 1;
-        string events = Path.Combine(folder, "server_events.json");
-        File.WriteAllText(events, File.ReadAllText(events).Replace("monthly-1", "monthly-2"));
-        Game.Do("events");
+        Game.NewMonth(folder);
         Unlock(100);
         Assert.Same(relic, Game.Skills.OpenChest());
     }
