@@ -44,10 +44,9 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
         upgradeButtonUiItemEx.OnLongPressUIItem += UpgradeButtonLongPressHandler;
         PlayerCreatureSystem.Instance.OnCreatureSlotStatsRecalculated += PlayerCreatureSlotStatsRecalculatedHandler;
         PlayerCreatureSystem.Instance.OnAverageStatsRecalculated += PlayerCreatureAverageStatsRecalculatedHandler;
-        UpgradeButton[] arrUpgradeButton = extraUpgradeButtons;
-        for (int i = 0; i < arrUpgradeButton.Length; i++)
+        for (int i = 0; i < extraUpgradeButtons.Length; i++)
         {
-            arrUpgradeButton[i].OnClickUIItem += UpgradeButtonClickHandler;
+            extraUpgradeButtons[i].OnClickUIItem += UpgradeButtonClickHandler;
         }
     }
     
@@ -113,7 +112,7 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
     {
         // Level and upgrade cost are read from slot 0, on the assumption that every slot shares
         // the same level.
-        UpdateLevelText((int)PlayerCreatureSystem.Instance.CreatureSlots[0].Level);
+        UpdateLevelText(PlayerCreatureSystem.Instance.CreatureSlots[0].Level);
         UpdateQueenDamageText(FormulaCalculations.GetStatAllPlayerCreatureBonusFromAutoDamage());
         isCreatureStatInfoRequireUpdate = false;
     }
@@ -166,7 +165,7 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
         CreatureSlot slot = PlayerCreatureSystem.Instance.CreatureSlots[0];
         
         string textFormat2 = Language.Get("ui_textformat_increasedamage", "Game");
-        BigNumber cost = FormulaCalculations.CalculateCreatureUpgradeCost(slot, (int)slot.Level);
+        BigNumber cost = FormulaCalculations.CalculateCreatureUpgradeCost(slot, slot.Level);
         upgradeButton.UpdateGoldText(cost);
         BigNumber allDamageIncrease = BigNumber.ZERO;
         int unlockedCreatureCount = 0;
@@ -175,8 +174,8 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
             if(!PlayerCreatureSystem.Instance.CreatureSlots[i].IsLocked)
             {
                 allDamageIncrease += FormulaCalculations.CalculatePlayerCreatureDamageDifference(PlayerCreatureSystem.Instance.CreatureSlots[i], 
-                                                                                                       (int)PlayerCreatureSystem.Instance.CreatureSlots[i].Level, 
-                                                                                                       (int)PlayerCreatureSystem.Instance.CreatureSlots[i].Level + 1);
+                                                                                                       PlayerCreatureSystem.Instance.CreatureSlots[i].Level, 
+                                                                                                       PlayerCreatureSystem.Instance.CreatureSlots[i].Level + 1);
                 unlockedCreatureCount++;
             }
         }
@@ -222,7 +221,7 @@ public class AllPlayerCreatureUpgradeListItem : MonoBehaviour
         int[] upgradeAmounts = new int[upgradeAmountCount];
         BigNumber[] upgradeCosts = new BigNumber[upgradeAmountCount];
         
-        int level = (int)slot.Level;
+        int level = slot.Level;
         
         for(int k = 0; k < upgradeAmountCount; k++)
         {
