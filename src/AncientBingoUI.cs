@@ -265,13 +265,13 @@ public class AncientBingoUI : MonoBehaviour
         bingoBgContainer.ClearChildren();
         
         const float cellSize = 100;
-        const float rows = 10;
-        const float cols = 10;
+        const float rows = MonthlySkillManager.BINGO_HEIGHT;
+        const float cols = MonthlySkillManager.BINGO_WIDTH;
         float cellWidth = cellSize;
         float cellHeight = cellSize;
         // Puts the centre of the top-left cell half a cell in from the corner of a grid centred on
         // the container. For 10x10 cells of 100, that is (-450, 450).
-        Vector3 firstPosition = new Vector3(-(cellWidth*(rows/2f)) + cellWidth/2f, (cellHeight*(cols/2f))-cellHeight/2f, 0f);
+        Vector3 firstPosition = new Vector3(-(cellWidth*(cols/2f)) + cellWidth/2f, (cellHeight*(rows/2f))-cellHeight/2f, 0f);
         
         int currentIndex = 0;
         //generate and position
@@ -292,7 +292,7 @@ public class AncientBingoUI : MonoBehaviour
                 tk2dSpriteData cellBgSpriteData = backgroundVariants[j%2];    
                 
                 float posX = cellWidth * j;
-                float posY = -(cellHeight* 1) *i;
+                float posY = -cellHeight * i;
                 
                 BingoItemUI bingoItem = Instantiate(bingoItemPrefab, bingoBgContainer).GetComponent<BingoItemUI>();
                 Vector3 localPos = new Vector3(firstPosition.x + posX, firstPosition.y + posY, -0.01f);
@@ -461,8 +461,8 @@ public class AncientBingoUI : MonoBehaviour
         if(MonoSingleton<MonthlySkillManager>.Instance.ActivatedSkillsCount >= MonoSingleton<MonthlySkillManager>.Instance.MonthlyBingoCard.ItemCount && MonoSingleton<MonthlySkillManager>.Instance.FinalSkill.UpgradeLevel < 1)
         {
             finalBingoItem.inactiveIcon.scale = new Vector3(0, 0, 1);
-            Sequence audio = DOTween.Sequence();
-            audio.AppendInterval(waitduration)
+            Sequence appearSequence = DOTween.Sequence();
+            appearSequence.AppendInterval(waitduration)
                  .AppendCallback(()=>{
                      finalBingoItem.appearEffect.Play();
                  })
@@ -503,10 +503,9 @@ public class AncientBingoUI : MonoBehaviour
 
     void GiveReward()
     {
-        RewardItemData rewardItem = null;
         // The chest is consumed and the reward granted before saving. The displayed totals are
         // raised separately below for the types listed.
-        rewardItem = MonoSingleton<MonthlySkillManager>.Instance.OpenChest();
+        RewardItemData rewardItem = MonoSingleton<MonthlySkillManager>.Instance.OpenChest();
         RewardData claimedReward = MonoSingleton<RewardManager>.Instance.GiveReward(rewardItem);
         MonoSingleton<GameManager>.Instance.SaveGame(forceSave: true);
 
