@@ -36,7 +36,7 @@ public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager>, ISaveGame
 
     public float GetExpFraction()
     {
-        return (float)currentExp / (float)requiredExpForNextLevel;
+        return (float)currentExp / requiredExpForNextLevel;
     }
 
     public void Load()
@@ -106,12 +106,12 @@ public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager>, ISaveGame
         return isLevelUp;
     }
 
-    private void LevelUp(int i)
+    private void LevelUp(int levels)
     {
         // At MAX_LEVEL exp is still used up but no level or skill point is given.
         if (currentLevel < MAX_LEVEL)
         {
-            AddLevel(i);
+            AddLevel(levels);
         }
         currentExp -= requiredExpForNextLevel;
         UpdateExpRequired(currentLevel);
@@ -122,22 +122,22 @@ public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager>, ISaveGame
         }
     }
 
-    private void AddLevel(int i)
+    private void AddLevel(int levels)
     {
         // Read before AddSkillPoints, so the analytics indexes below number the newly earned
         // points starting at the old total, zero-padded to three digits.
         int prevSkillPointsCount = MonoSingleton<MonthlySkillManager>.Instance.MonthlyCollectedSkillPoints;
-        currentLevel += i;
+        currentLevel += levels;
 
-        MonoSingleton<MonthlySkillManager>.Instance.AddSkillPoints(i);
+        MonoSingleton<MonthlySkillManager>.Instance.AddSkillPoints(levels);
 
-        NewLevelCount += i;
+        NewLevelCount += levels;
         if (OnLevelCountChanged != null)
         {
             OnLevelCountChanged();
         }
 
-        for (int j = 0; j < i; j++)
+        for (int j = 0; j < levels; j++)
         {
             AnalyticsManager.SendDesignEvent(string.Format("Events:{0}:Collected:{1}",
                 MonoSingleton<MonthlySkillManager>.Instance.CurrentUniqueEventCode, (prevSkillPointsCount + j).ToString("D3")), 1);
