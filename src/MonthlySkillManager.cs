@@ -189,7 +189,7 @@ public class MonthlySkillManager : MonoSingleton<MonthlySkillManager>, ISaveGame
     /// <summary>
     /// Counts points spent plus points still held, meaning every point earned this month.
     /// </summary>
-    public int MonthlyCollectedSkillPoints { get { return MonoSingleton<MonthlySkillManager>.Instance.SkillPoints + MonoSingleton<MonthlySkillManager>.Instance.ActivatedSkillsCount; } }
+    public int MonthlyCollectedSkillPoints { get { return SkillPoints + ActivatedSkillsCount; } }
     private bool IsMonthlyEventActive { get { return MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY", false); } }
     private bool IsMonthlyGeneEventActive { get { return MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY_GENE", false); } }
 
