@@ -85,10 +85,6 @@ public class SettingsPopUp : PopUp
                 UniPasteBoard.SetClipBoardString(string.Empty);
             }
         }
-        else
-        {
-            return;
-        }
     }
 
     private void ChangePlayerNameButtonClickHandler()
