@@ -80,9 +80,4 @@ public struct BigNumber
     {
         return new BigNumber(Math.Floor(number.value));
     }
-
-    public string ToGameDisplayString()
-    {
-        return NumberUtils.ToGameDisplayString(this);
-    }
 }

@@ -7,7 +7,7 @@ public static class NumberUtils
     /// <summary>
     /// Below 1000 the whole number; above, three significant digits and a suffix, e.g. 12.3K.
     /// </summary>
-    public static string ToGameDisplayString(BigNumber number)
+    public static string ToGameDisplayString(this BigNumber number)
     {
         double value = number.Value;
         int suffix = 0;
