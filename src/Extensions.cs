@@ -22,19 +22,16 @@ public static class Extensions
     {
         for (int i = list.Count - 1; i > 0; i--)
         {
-            int j = UnityEngine.Random.Range(0, i + 1);
-            T temp = list[i];
-            list[i] = list[j];
-            list[j] = temp;
+            list.SwapElements(i, UnityEngine.Random.Range(0, i + 1));
         }
         return list;
     }
 
-    public static void SwapElements<T>(this T[] array, int first, int second)
+    public static void SwapElements<T>(this IList<T> list, int first, int second)
     {
-        T temp = array[first];
-        array[first] = array[second];
-        array[second] = temp;
+        T temp = list[first];
+        list[first] = list[second];
+        list[second] = temp;
     }
 
     public static int IndexOf<T>(this T[] array, T value)
